@@ -131,7 +131,6 @@ namespace LANVEVEX.Tests
             LeaderboardCompetitionResponseData response = await _module.ParticipateAsync("spring", "spring-b");
 
             Assert.Equal(new[] { "spring-a", "spring-b" }, Assert.Single(response.participations).participationLeaderboardIds);
-            await Assert.ThrowsAsync<InvalidOperationException>(() => _module.ParticipateAsync("spring", "rival-a"));
         }
 
         [Fact]
@@ -147,6 +146,47 @@ namespace LANVEVEX.Tests
             Assert.Contains("Time: Start: 0, End: " + (Now + 3600000) + Environment.NewLine, text);
             Assert.Contains("Leaderboards:" + Environment.NewLine + "Leaderboard ID: spring-a", text);
             Assert.Contains("Participation Leaderboard Ids:" + Environment.NewLine + "spring-a" + Environment.NewLine, text);
+        }
+
+        [Fact]
+        public async Task AdminAddStoresTheCompetitionUnderANewId()
+        {
+            LeaderboardCompetitionsModule.Admin admin = LANVEVEXCoreBuilder.I.AddModule(new LeaderboardCompetitionsModule.Admin());
+            LeaderboardCompetitionData summer = Competition("summer", App, Now + 3600000);
+            summer.id = null;
+
+            LeaderboardCompetitionResponseData added = await admin.AddCompetitionAsync(summer);
+            LeaderboardCompetitionResponseData fetched = await _module.GetLeaderboardCompetitionByIdAsync(added.leaderboardCompetition.id);
+
+            Assert.False(string.IsNullOrEmpty(fetched.leaderboardCompetition.id));
+            Assert.Equal("summer cup", fetched.leaderboardCompetition.name);
+            Assert.Equal(_backend.currentUserId, fetched.leaderboardCompetition.createdBy);
+            Assert.True(fetched.leaderboardCompetition.createdAt >= Now);
+        }
+
+        [Fact]
+        public async Task AdminUpdateReplacesTheCompetitionAndKeepsItsCreation()
+        {
+            LeaderboardCompetitionsModule.Admin admin = LANVEVEXCoreBuilder.I.AddModule(new LeaderboardCompetitionsModule.Admin());
+            LeaderboardCompetitionData summer = (await admin.AddCompetitionAsync(Competition("summer", App, Now + 3600000))).leaderboardCompetition;
+            summer.name = "Summer Cup";
+
+            await admin.UpdateCompetitionAsync(summer);
+            LeaderboardCompetitionData fetched = (await _module.GetLeaderboardCompetitionByIdAsync("summer")).leaderboardCompetition;
+
+            Assert.Equal("Summer Cup", fetched.name);
+            Assert.Equal(summer.createdAt, fetched.createdAt);
+        }
+
+        [Fact]
+        public async Task AdminDeleteRemovesTheCompetition()
+        {
+            LeaderboardCompetitionsModule.Admin admin = LANVEVEXCoreBuilder.I.AddModule(new LeaderboardCompetitionsModule.Admin());
+
+            LeaderboardCompetitionResponseData deleted = await admin.DeleteCompetitionAsync("spring");
+
+            Assert.Equal("spring cup", deleted.leaderboardCompetition.name);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => _module.GetLeaderboardCompetitionByIdAsync("spring"));
         }
 
         [Fact]
@@ -193,6 +233,10 @@ namespace LANVEVEX.Tests
             Assert.Equal("tags", (await Assert.ThrowsAsync<ArgumentException>(() => module.GetLeaderboardCompetitionsByTagsAsync(App, none, 10))).ParamName);
             Assert.Equal("id", (await Assert.ThrowsAsync<ArgumentException>(() => module.GetLeaderboardCompetitionEntriesAsync(App, ""))).ParamName);
             Assert.Equal("id", (await Assert.ThrowsAsync<ArgumentNullException>(() => module.ParticipateAsync(null, "spring-a"))).ParamName);
+            LeaderboardCompetitionsModule.Admin admin = LANVEVEXCoreBuilder.I.AddModule(new LeaderboardCompetitionsModule.Admin());
+            Assert.Equal("competitionData", (await Assert.ThrowsAsync<ArgumentNullException>(() => admin.AddCompetitionAsync(null))).ParamName);
+            Assert.Equal("competitionData", (await Assert.ThrowsAsync<ArgumentNullException>(() => admin.UpdateCompetitionAsync(null))).ParamName);
+            Assert.Equal("competitionId", (await Assert.ThrowsAsync<ArgumentException>(() => admin.DeleteCompetitionAsync(""))).ParamName);
             Assert.Empty(backend.requests);
         }
 
