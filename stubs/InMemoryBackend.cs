@@ -102,9 +102,10 @@ namespace LANVEVEX.Stubs
         {
             List<string> wanted = (List<string>)p[key];
             long startAfter = (long?)p["startAfter"] ?? Now();
+            bool ignoreTimestamp = Flag(p, "ignoreTimestamp");
             List<LeaderboardCompetitionData> found = InApp(p)
-                .Where(c => keysOf(c) != null && keysOf(c).Any(wanted.Contains))
-                .Where(c => Flag(p, "ignoreTimestamp") || c.time == null || c.time.end >= startAfter)
+                .Where(c => keysOf(c)?.Any(wanted.Contains) == true)
+                .Where(c => ignoreTimestamp || c.time == null || c.time.end >= startAfter)
                 .Take((int?)p["limit"] ?? DefaultLimit)
                 .ToList();
             return new LeaderboardCompetitionsResponseData
