@@ -41,8 +41,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
 
             // The cancellation token is passed through to the call, so cancelling abandons the
             // request and the awaited task faults or cancels instead of returning.
-            LeaderboardCompetitionResponseData result = await function.CallAsync<Dictionary<string,object>,LeaderboardCompetitionResponseData>(parameters, cancellationToken);
-            return result;
+            return await function.CallAsync<Dictionary<string,object>,LeaderboardCompetitionResponseData>(parameters, cancellationToken);
         }
 
         /// <summary>
@@ -76,8 +75,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                 ["withUserData"] = withUserData
             };
 
-            LeaderboardCompetitionsResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionsResponseData>(parameters, cancellationToken);
-            return result;
+            return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionsResponseData>(parameters, cancellationToken);
         }
 
         /// <summary>
@@ -131,8 +129,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                 ["withUserData"] = withUserData
             };
 
-            LeaderboardCompetitionsResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionsResponseData>(parameters, cancellationToken);
-            return result;
+            return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionsResponseData>(parameters, cancellationToken);
         }
 
         /// <summary>
@@ -242,8 +239,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                 ["leaderboardId"] = leaderboardId
             };
 
-            LeaderboardCompetitionResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
-            return result;
+            return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
         }
 
         /// <summary>
@@ -286,8 +282,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                     ["leaderboardCompetition"] = competitionData
                 };
 
-                LeaderboardCompetitionResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
-                return result;
+                return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
             }
 
             /// <summary>
@@ -309,8 +304,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                     ["leaderboardCompetition"] = competitionData,
                 };
 
-                LeaderboardCompetitionResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
-                return result;
+                return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
             }
 
             /// <summary>
@@ -332,8 +326,7 @@ namespace LANVEVEX.Modules.LeaderboardCompetitions
                     ["id"] = competitionId
                 };
 
-                LeaderboardCompetitionResponseData result = await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
-                return result;
+                return await function.CallAsync<Dictionary<string, object>, LeaderboardCompetitionResponseData>(parameters, cancellationToken);
             }
 
             void IRGNModule.SetLANVEVEXCore(IRGNRolesCore lanvevexCore) => base.SetLANVEVEXCore(lanvevexCore);
